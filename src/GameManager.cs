@@ -22,12 +22,15 @@ public class GameManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gameObject.AddComponent<GridGeneration>().LoadWorld();
+        generator = gameObject.AddComponent<GridGeneration>();
+        generator.LoadWorld();
     }
 
     // Update is called once per frame
     void Update()
     {
+        timer += Time.deltaTime;
+        testLevelsForViability();
     }
 
     /// <summary>
