@@ -74,7 +74,7 @@ public class ProjectManager : MonoBehaviour
             // Slider order is the child order in the panel. Values go to LoadWorld by position, so
             // reordering the children changes which setting each slider feeds.
             Slider[] sliders = marchingSquaresGeneratorOptions.GetComponentsInChildren<Slider>();
-            generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value,(int)sliders[3].value, marchingSquaresGeneratorOptions.GetComponentInChildren<Toggle>().isOn);
+            generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value,sliders[3].value, marchingSquaresGeneratorOptions.GetComponentInChildren<Toggle>().isOn);
             currentGenerator = generator as WorldGenerator;
             currentGenerator.positionCamera();
             updateDropdown(marchingSquaresGeneratorOptions);
