@@ -169,6 +169,8 @@ public class MarchingSquaresGenerator : WorldGenerator
     //Cleans the world of possible issues that is caused by previous methods
     private void cleanWorld()
     {
+        // The fill follows tileNums, so it is first brought in line with the smoothed tiles.
+        resetTileNums();
         int[,] tileNumber = new int[width, height];
         
         for(int x = 1; x < width - 1; ++x)
