@@ -370,12 +370,27 @@ public class GridGeneration : WorldGenerator
     {
         n++;
 
-        // The count is checked but never incremented again here, so with n starting at 0 this
-        // never reloads.
+        // Each try picks a tile of the exit room; after 40 tries on walls the world is reloaded.
         if (n > 40)
         {
             reloadWorld("could not find valid location for exit");
+            return;
         }
+
+        Tile tile = tiles[(int)exit.vectorPosition.x + Random.Range(0, exit.width), (int)exit.vectorPosition.y + Random.Range(0, exit.height)];
+        if (tile.isWall)
+        {
+            placeExit(n);
+            return;
+        }
+
+        // A reload nested inside this load already placed an exit, so only the newest one stays.
+        DestroyImmediate(GameObject.FindGameObjectWithTag("Exit"));
+        GameObject exitObject = new GameObject("Exit");
+        exitObject.tag = "Exit";
+        exitObject.transform.position = new Vector2(tile.x, tile.y);
+        exitObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        exitObject.AddComponent<Exit>().exitCoordinates = tile.position;
     }
 
     public void reloadWorld()
@@ -394,9 +409,7 @@ public class GridGeneration : WorldGenerator
         height = 100;
         rooms = new Room[5, 5];
         roomTypes = new int[5, 5];
-        // The folder name here is spelled in lowercase, which differs from the path used in
-        // LoadWorld.
-        roomsText = new List<TextAsset>(Resources.LoadAll<TextAsset>("WorldBuilder/Grid/rooms/Entrance_Exit"));
+        roomsText = new List<TextAsset>(Resources.LoadAll<TextAsset>("WorldBuilder/Grid/Rooms/Entrance_Exit"));
         initTiles();
         resetTiles();
         initRooms();

@@ -45,8 +45,9 @@ public class WorldGenerator : MonoBehaviour
         if (GameObject.Find("tileParent"))
         {
             // DestroyImmediate rather than Destroy, so the old tile objects are gone at once and
-            // the Find calls in renderTiles do not see them again.
+            // the Find calls in renderTiles do not see them again. The old world's exit goes too.
             DestroyImmediate(GameObject.Find("tileParent"));
+            DestroyImmediate(GameObject.FindGameObjectWithTag("Exit"));
         }
 
         //Tile memory holders
@@ -61,9 +62,6 @@ public class WorldGenerator : MonoBehaviour
         if (GameObject.Find("tileParent"))
         {
             DestroyImmediate(GameObject.Find("tileParent"));
-            // The object tagged Exit is only removed when an old tileParent exists, so the first
-            // render never looks for it.
-            DestroyImmediate(GameObject.FindGameObjectWithTag("Exit"));
         }
 
         GameObject tileParent = new GameObject();
