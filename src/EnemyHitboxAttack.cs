@@ -20,6 +20,7 @@ public class EnemyHitboxAttack : MonoBehaviour
         myCollider = GetComponent<BoxCollider2D>();
         isAttacking = false;
         myChar = GetComponentInParent<CoreEnemyCharacteristics>();
+        myStatChange = GetComponent<StatChanges>();
         if(myStatChange == null)
         {
             isStatChange = false;
