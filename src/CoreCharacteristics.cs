@@ -286,13 +286,13 @@ public class CoreCharacteristics : MonoBehaviour
         }
     }
     /// <summary>
-    /// Destroy(this) removes only this component, not the game object.
+    /// A dead character's whole object is removed.
     /// </summary>
     public void ifDead()
     {
         if(getCurrentHealth() <= 0)
         {
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 }
