@@ -18,10 +18,12 @@ public static class Program
         SceneManager.registerScene("BatchTestScene", buildBatchTestScene);
         if (args.Length == 0 || !new[] { "WorldBuildTestScene", "LevelTestScene", "BatchTestScene" }.Contains(args[0]))
         {
-            Console.Error.WriteLine("usage: Example WorldBuildTestScene | LevelTestScene | BatchTestScene [times_to_test]");
+            Console.Error.WriteLine("usage: Example WorldBuildTestScene | LevelTestScene | BatchTestScene [times_to_test] [--seed N]");
             return 2;
         }
-        if (args.Length > 1) timesToTest = int.Parse(args[1]);
+        int seed = Array.IndexOf(args, "--seed");
+        if (seed > 0) UnityEngine.Random.InitState(int.Parse(args[seed + 1]));
+        if (args.Length > 1 && seed != 1) timesToTest = int.Parse(args[1]);
         SceneManager.LoadScene(args[0]);
         Engine.runFrame();
         for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
