@@ -72,9 +72,10 @@ public class ProjectManager : MonoBehaviour
             }
             MarchingSquaresGenerator generator = gameObject.AddComponent(typeof(MarchingSquaresGenerator)) as MarchingSquaresGenerator;
             // Slider order is the child order in the panel. Values go to LoadWorld by position, so
-            // reordering the children changes which setting each slider feeds.
-            Slider[] sliders = marchingSquaresGeneratorOptions.GetComponentsInChildren<Slider>();
-            generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value,sliders[3].value, marchingSquaresGeneratorOptions.GetComponentInChildren<Toggle>().isOn);
+            // reordering the children changes which setting each slider feeds. The panel may still
+            // be hidden, so its inactive children are read too.
+            Slider[] sliders = marchingSquaresGeneratorOptions.GetComponentsInChildren<Slider>(true);
+            generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value,sliders[3].value, marchingSquaresGeneratorOptions.GetComponentInChildren<Toggle>(true).isOn);
             currentGenerator = generator as WorldGenerator;
             currentGenerator.positionCamera();
             updateDropdown(marchingSquaresGeneratorOptions);
@@ -83,7 +84,7 @@ public class ProjectManager : MonoBehaviour
                 Destroy(GetComponent<WorldGenerator>());
             }
             RecursiveExpansion generator = gameObject.AddComponent(typeof(RecursiveExpansion)) as RecursiveExpansion;
-            Slider[] sliders = recursiveExpansionGeneratorOptions.GetComponentsInChildren<Slider>();
+            Slider[] sliders = recursiveExpansionGeneratorOptions.GetComponentsInChildren<Slider>(true);
             generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value);
             currentGenerator = generator as WorldGenerator;
             currentGenerator.positionCamera();

@@ -161,18 +161,19 @@ namespace UnityEngine
             return default(T);
         }
 
-        // The object itself always, then the children not set inactive.
-        public T[] GetComponentsInChildren<T>()
+        // The object itself always, then the children active in the hierarchy (all of them with
+        // includeInactive): the children of an inactive object are skipped by default.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>(GetComponents<T>());
-            foreach (Transform child in transform.children.Where(c => c.gameObject.activeSelf))
+            foreach (Transform child in transform.children.Where(c => includeInactive || c.gameObject.activeInHierarchy))
             {
-                found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+                found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             }
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
         public static GameObject Find(string name)
         {
@@ -195,8 +196,8 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
     }
 
     public class Transform : Component
