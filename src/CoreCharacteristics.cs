@@ -26,12 +26,11 @@ public class CoreCharacteristics : MonoBehaviour
         }
         statChanges = new StatChanges[3];
         statusEffects = new StatusEffects[3];
-        // StatChanges is a class, so all three slots point at this one instance, and a write
-        // through one slot shows in all.
-        StatChanges s = new StatChanges();
-        s.iD = -1;
+        // Each slot gets an empty StatChanges of its own.
         for (int statChanges_index = 0; statChanges_index < statChanges.Length; statChanges_index++)
         {
+            StatChanges s = new StatChanges();
+            s.iD = -1;
             statChanges[statChanges_index] = s;
         }
     }

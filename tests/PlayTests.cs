@@ -211,6 +211,17 @@ public class PlayTests : SceneTest
         Assert.Equal((16, 19), (hero.getCurrentStrength(), hero.getCurrentMagic()));
         Assert.Equal(new[] { "", "0", "1" }, timers.Select(t => t.text));
         Assert.Equal(-1, hero.getStatChange(0).iD);
+
+        // A character on the base Start has three slots of its own: a change fills one, once a tick.
+        CoreCharacteristics plain = tagged("Plain", "Untagged").AddComponent<CoreCharacteristics>();
+        frames(1);
+        StatChanges boost = new StatChanges();
+        boost.iD = 1;
+        boost.amountofSeconds = 2;
+        boost.amountperSecond = 3;
+        plain.addStatChange(boost);
+        plain.updateStatChanges();
+        Assert.Equal((13, 1, -1), (plain.getCurrentStrength(), plain.getStatChange(0).amountofSeconds, plain.getStatChange(1).iD));
     }
 
     [Fact]
