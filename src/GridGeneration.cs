@@ -93,7 +93,13 @@ public class GridGeneration : WorldGenerator
             setEntranceExit();
         }
 
-        path = createPassageways(this.entrance, new List<Room>(), 0);
+        List<Room> route = createPassageways(this.entrance, new List<Room>(), 0);
+        // null: a reload nested in the search has already built a whole new world.
+        if (route == null)
+        {
+            return;
+        }
+        path = route;
 
         createRandomPassageways();
         createRandomPassageways();
@@ -157,8 +163,7 @@ public class GridGeneration : WorldGenerator
             if (n > 50)
             {
                 // reloadWorld builds a complete new world while the current call is still running.
-                // The caller then gets null, and LoadWorld's remaining steps run on top of that
-                // new world.
+                // The caller then gets null and leaves that new world as it is.
                 reloadWorld("Route segments ran too many times");
                 return null;
             }

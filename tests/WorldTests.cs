@@ -38,6 +38,7 @@ public class WorldTests : SceneTest
             Assert.NotSame(grid.entranceRoom, grid.exitRoom);
             Assert.True(onEdge(grid.entranceRoom) && onEdge(grid.exitRoom));
             Assert.True(grid.pathNumber >= GameData.MINIMUM_PASSAGEWAYS);
+            Assert.Equal(grid.pathNumber, grid.path.Count);
             Assert.Equal((Vector3)grid.entranceRoom.vectorCenter, player.transform.position);
 
             GameObject exit = Assert.Single(exits());
