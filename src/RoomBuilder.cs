@@ -11,7 +11,7 @@ public static class RoomBuilder
     //Defines how the room will look
     public static void buildRoom(Tile[,] tiles, Room room)
     {
-        string[] fileLines = room.roomText.text.Split('\n');
+        string[] fileLines = room.roomText.text.TrimEnd('\r', '\n').Split('\n');
         // This assumes CRLF line endings, so the trailing '\r' is dropped. Every line is read at
         // the width of the first line, so a shorter line throws.
         int width = fileLines[0].Length - 1; //-1 here to eliminate the carriage return that is brought in with Environment.NewLine

@@ -62,18 +62,22 @@ public class WorldTests : SceneTest
         rows[0] = new string('.', 20);
         rows[1] = new string('-', 20);
         rows[2] = new string(' ', 20);
-        Tile[,] tiles = new Tile[20, 20];
-        for (int x = 0; x < 20; x++)
-            for (int y = 0; y < 20; y++)
-                tiles[x, y] = new Tile(new Coordinate(x, y), y == 19 || (y == 17 && x % 2 == 1));
-        RoomBuilder.buildRoom(tiles, new Room(new TextAsset(string.Join("\r\n", rows)), new Coordinate(0, 0), 0));
+        // A line break after the last row, as editors often leave, reads the same.
+        foreach (string end in new[] { "", "\r\n" })
+        {
+            Tile[,] tiles = new Tile[20, 20];
+            for (int x = 0; x < 20; x++)
+                for (int y = 0; y < 20; y++)
+                    tiles[x, y] = new Tile(new Coordinate(x, y), y == 19 || (y == 17 && x % 2 == 1));
+            RoomBuilder.buildRoom(tiles, new Room(new TextAsset(string.Join("\r\n", rows) + end), new Coordinate(0, 0), 0));
 
-        IEnumerable<Tile> row(int y) { return Enumerable.Range(0, 20).Select(x => tiles[x, y]); }
-        Assert.All(row(19), t => Assert.False(t.isWall));
-        Assert.Contains(row(18), t => t.isWall);
-        Assert.Contains(row(18), t => !t.isWall);
-        Assert.All(row(17), t => Assert.Equal(t.x % 2 == 1, t.isWall));
-        Assert.All(Enumerable.Range(0, 17).SelectMany(row), t => Assert.True(t.isWall));
+            IEnumerable<Tile> row(int y) { return Enumerable.Range(0, 20).Select(x => tiles[x, y]); }
+            Assert.All(row(19), t => Assert.False(t.isWall));
+            Assert.Contains(row(18), t => t.isWall);
+            Assert.Contains(row(18), t => !t.isWall);
+            Assert.All(row(17), t => Assert.Equal(t.x % 2 == 1, t.isWall));
+            Assert.All(Enumerable.Range(0, 17).SelectMany(row), t => Assert.True(t.isWall));
+        }
     }
 
     static bool[,] walls(WorldGenerator world)
