@@ -175,8 +175,9 @@ public class GridGeneration : WorldGenerator
                 {
                     return createPassageways(adjacentRoom, route, n);
                 }
-                // If carving fails, the side is already marked open and the room is already in the
-                // route, so the next try picks another side of the same room.
+                // If carving fails, the side is already marked open, so the neighbor leaves the
+                // route and the next try picks another side of the same room.
+                route.RemoveAt(route.Count - 1);
                 return createPassageways(room, route, n);
             }
 

@@ -59,6 +59,7 @@ public class MarchingSquaresGenerator : WorldGenerator
             return;
         }
         Debug.Log("World generated on attempt number: " + numberOfAttempts + " with proportion: " + proportion); 
+        numberOfAttempts = 0;
         //Finally rendering tiles
         renderTiles();
     }

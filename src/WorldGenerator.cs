@@ -35,7 +35,7 @@ public class WorldGenerator : MonoBehaviour
         }
 
         groundPrefabs = Resources.LoadAll<GameObject>("WorldBuilder/Prefabs/Ground");
-        if (groundPrefabs == null)
+        if (groundPrefabs.Length == 0)
         {
             Debug.LogWarning("The ground sprite(s) is missing!");
         }
