@@ -39,9 +39,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void testLevelsForViability(){
         if(timesTested > times_to_test){
-            averageAttempts = (float)totalAttempts/timesTested;
-            averagePaths = (float)totalPaths/timesTested;
-            averageTime = (float)totalTime/timesTested;
+            averageAttempts = totalAttempts/timesTested;
+            averagePaths = totalPaths/timesTested;
+            averageTime = totalTime/timesTested;
             Debug.Log("Testing complete!");
             Debug.Log("Average attempts: " + averageAttempts);
             Debug.Log("Average paths: " + averagePaths);

@@ -76,7 +76,7 @@ public class MarchingSquaresGenerator : WorldGenerator
             }
         }
 
-        proportion = ((float)coverage / (float)tiles.Length);
+        proportion = (float)coverage / tiles.Length;
 
         if(proportion >= minimumWorldCoverage)
         {

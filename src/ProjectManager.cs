@@ -63,7 +63,7 @@ public class ProjectManager : MonoBehaviour
             }
             GridGeneration generator = gameObject.AddComponent(typeof(GridGeneration)) as GridGeneration;
             generator.LoadWorld();
-            currentGenerator = generator as WorldGenerator;
+            currentGenerator = generator;
             currentGenerator.positionCamera();
             updateDropdown(spelunkyStyleOptions);
         }else if(NEW_STATE == 1){
@@ -76,7 +76,7 @@ public class ProjectManager : MonoBehaviour
             // be hidden, so its inactive children are read too.
             Slider[] sliders = marchingSquaresGeneratorOptions.GetComponentsInChildren<Slider>(true);
             generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value,sliders[3].value, marchingSquaresGeneratorOptions.GetComponentInChildren<Toggle>(true).isOn);
-            currentGenerator = generator as WorldGenerator;
+            currentGenerator = generator;
             currentGenerator.positionCamera();
             updateDropdown(marchingSquaresGeneratorOptions);
         }else if(NEW_STATE == 2){
@@ -86,7 +86,7 @@ public class ProjectManager : MonoBehaviour
             RecursiveExpansion generator = gameObject.AddComponent(typeof(RecursiveExpansion)) as RecursiveExpansion;
             Slider[] sliders = recursiveExpansionGeneratorOptions.GetComponentsInChildren<Slider>(true);
             generator.LoadWorld((int)sliders[0].value,(int)sliders[1].value,(int)sliders[2].value);
-            currentGenerator = generator as WorldGenerator;
+            currentGenerator = generator;
             currentGenerator.positionCamera();
             updateDropdown(recursiveExpansionGeneratorOptions);
         }
