@@ -430,7 +430,6 @@ public class GridGeneration : WorldGenerator
             }
         }
         createRooms();
-        GameObject cam = GameObject.Find("Main Camera");
         renderTiles();
     }
 }
