@@ -82,18 +82,18 @@ public class CoreCharacteristics : MonoBehaviour
     {
         count++;
     }
-    public void setCount(int a)
+    public void setCount(int newCount)
     {
-        count = a;
+        count = newCount;
     }
     /// <summary>
     /// Marks the slot empty without undoing what it already added to the current stat.
     /// </summary>
-    public void resetStatChange(int a)
+    public void resetStatChange(int index)
     {
-        statChanges[a].iD = -1;
-        statChanges[a].amountperSecond = 0;
-        statChanges[a].amountofSeconds = 0;
+        statChanges[index].iD = -1;
+        statChanges[index].amountperSecond = 0;
+        statChanges[index].amountofSeconds = 0;
     }
     public void resetCurrentStats()
     {
@@ -249,9 +249,9 @@ public class CoreCharacteristics : MonoBehaviour
     {
         return level;
     }
-    public void setLevel(int a)
+    public void setLevel(int newLevel)
     {
-        level = a;
+        level = newLevel;
     }
     /// <summary>
     /// Sets every base and current stat to 10, except health, which starts at 100.

@@ -4,13 +4,13 @@ public class CoreEnemyCharacteristics: CoreCharacteristics
 {
     private int attack;
     private EnemyHitboxAttack myHitboxAttack;
-    Transform m;
+    Transform hitboxTransform;
     GameObject child;
     // Start is called before the first frame update
     void Start()
     {
         // Expects the melee hitbox, EnemyHitboxAttack, on the first child.
-        m = gameObject.transform.GetChild(0);
+        hitboxTransform = gameObject.transform.GetChild(0);
         child = gameObject.transform.GetChild(0).gameObject;
         myHitboxAttack = child.GetComponent<EnemyHitboxAttack>();
         initAllStats();

@@ -104,7 +104,7 @@ public class MarchingSquaresGenerator : WorldGenerator
     //Smooths one tile based on a tile neighbor count
     private void smoothTile(Tile tile)
     {
-        int e = 0;
+        int wallNeighbors = 0;
         for (int x = tile.position.x - 1; x <= tile.position.x + 1; ++x)
         {
             for(int y = tile.position.y - 1; y <= tile.position.y + 1; ++y)
@@ -115,7 +115,7 @@ public class MarchingSquaresGenerator : WorldGenerator
                 }
                 if (this.tiles[x,y].isWall)
                 {
-                    e++;
+                    wallNeighbors++;
                 }
             }
         }
@@ -123,13 +123,13 @@ public class MarchingSquaresGenerator : WorldGenerator
         
         // With fewer than 4 wall neighbors the tile becomes floor, and with more than 4 it becomes
         // a wall. Exactly 4 leaves it as it is.
-        if(e < 4)
+        if(wallNeighbors < 4)
         {
             tile.isWall = false;
             return;   
         }
 
-        if(e > 4)
+        if(wallNeighbors > 4)
         {
             tile.isWall = true;
         }
@@ -192,14 +192,14 @@ public class MarchingSquaresGenerator : WorldGenerator
         {
             for (int y = 1; y < height - 1; ++y)
             {
-                List<Tile> tiles1 = new List<Tile>();
+                List<Tile> roomTiles = new List<Tile>();
                 // tileNumber is never changed, but tileNums is. The fill marks visited cells with
                 // 2 in tileNums, yet each floor cell still starts a fill of its own, and findRoom
                 // runs again over that cell's already-marked area.
                 if (tileNumber[x, y] == 0)
                 {
-                    findRoom(tiles[x, y], tiles1, 0);
-                    rooms.Add(tiles1);
+                    findRoom(tiles[x, y], roomTiles, 0);
+                    rooms.Add(roomTiles);
                 }
             }
         }

@@ -33,16 +33,16 @@ public class Room
     {
         get
         {
-            int a = 0;
+            int available = 0;
             for(int i = 0; i < 4; i++)
             {
                 if (!isSide(i))
                 {
-                    a++;
+                    available++;
                 }
             }
 
-            return a;
+            return available;
         }
     }
 

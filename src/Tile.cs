@@ -80,9 +80,9 @@ public class Tile
     }
 
     
-    public void setWall(bool a)
+    public void setWall(bool value)
     {
-        isWall = a;
+        isWall = value;
     }
     public Coordinate getPosition()
     {

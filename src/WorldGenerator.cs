@@ -92,8 +92,8 @@ public class WorldGenerator : MonoBehaviour
                 // holds no prefabs, the Length is zero and indexing groundPrefabs throws.
                 int random = Random.Range(0, groundPrefabs.Length);
                 GameObject tileFloorObj = Instantiate(groundPrefabs[random], new Vector2(x, y), Quaternion.identity);
-                SpriteRenderer renderer1 = tileFloorObj.GetComponent<SpriteRenderer>();
-                renderer1.sortingLayerName = "Ground";
+                SpriteRenderer floorRenderer = tileFloorObj.GetComponent<SpriteRenderer>();
+                floorRenderer.sortingLayerName = "Ground";
                 
 
                 tileFloorObj.transform.SetParent(tileParent.transform);
