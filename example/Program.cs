@@ -21,9 +21,9 @@ public static class Program
             Console.Error.WriteLine("usage: Example WorldBuildTestScene | LevelTestScene | BatchTestScene [times_to_test] [--seed N]");
             return 2;
         }
-        int seed = Array.IndexOf(args, "--seed");
-        if (seed > 0) UnityEngine.Random.InitState(int.Parse(args[seed + 1]));
-        if (args.Length > 1 && seed != 1) timesToTest = int.Parse(args[1]);
+        int seedIndex = Array.IndexOf(args, "--seed");
+        if (seedIndex > 0) UnityEngine.Random.InitState(int.Parse(args[seedIndex + 1]));
+        if (args.Length > 1 && seedIndex != 1) timesToTest = int.Parse(args[1]);
         SceneManager.LoadScene(args[0]);
         Engine.runFrame();
         for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())

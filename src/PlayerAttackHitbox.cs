@@ -11,7 +11,7 @@ public class PlayerAttackHitbox : MonoBehaviour
     SpriteRenderer mySprite;
     PlayerController myPlayerController;
     double timeofLastAttack;
-    double attacksPerSecond;
+    double attackCooldown;
     GameplayManager gm;
     double timeofAttack;
     StatChanges myStatChange;
@@ -23,7 +23,7 @@ public class PlayerAttackHitbox : MonoBehaviour
         myPlayerController = GetComponentInParent<PlayerController>();
         mySprite = GetComponent<SpriteRenderer>();
         gm = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameplayManager>();
-        attacksPerSecond = .1;
+        attackCooldown = .1;
         timeofAttack = .1;
         if (myStatChange == null)
         {
@@ -85,7 +85,7 @@ public class PlayerAttackHitbox : MonoBehaviour
         {
             // Cooldown: a new attack starts only after more than 0.1 s of game time since the last
             // one began.
-            if (gm.getTime() - attacksPerSecond > timeofLastAttack)
+            if (gm.getTime() - attackCooldown > timeofLastAttack)
             {
                 timeofLastAttack = gm.getTime();
                 isAttacking = true;

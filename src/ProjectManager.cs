@@ -37,14 +37,13 @@ public class ProjectManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter shadows the dropdown field: it is the option panel to show. All three panels
-    /// are hidden first.
+    /// Shows the given option panel alone: all three panels are hidden first.
     /// </summary>
-    void updateDropdown(GameObject dropdown){
+    void updateDropdown(GameObject options){
         spelunkyStyleOptions.SetActive(false);
         recursiveExpansionGeneratorOptions.SetActive(false);
         marchingSquaresGeneratorOptions.SetActive(false);
-        dropdown.SetActive(true);
+        options.SetActive(true);
     }
 
     /// <summary>
