@@ -390,8 +390,6 @@ public class GridGeneration : WorldGenerator
             return;
         }
 
-        // A reload nested inside this load already placed an exit, so only the newest one stays.
-        DestroyImmediate(GameObject.FindGameObjectWithTag("Exit"));
         GameObject exitObject = new GameObject("Exit");
         exitObject.tag = "Exit";
         exitObject.transform.position = new Vector2(tile.x, tile.y);
