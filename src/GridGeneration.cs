@@ -45,6 +45,11 @@ public class GridGeneration : WorldGenerator
         // The build order matters: rooms are stamped into the tiles before passages are carved
         // through them, and rendering comes last.
         setRoomTypes();
+        // A reload nested in setRoomTypes has already rendered its own world.
+        if (World_Loaded)
+        {
+            return;
+        }
         renderTiles();
         World_Loaded = true;
     }
